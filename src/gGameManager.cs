@@ -455,7 +455,14 @@ public class gGameManager : MonoBehaviour {
 	}
 
 	private void BotTimeAdder() {
-		
+		if(count > 0) {
+			_t += Time.deltaTime;
+			if(_t > delay) {
+				_t = 0.0f;
+				count--;
+				AddBot();
+			}
+		}
 	}
 
 	private void AddBot() {

@@ -1,7 +1,9 @@
 // Drives the game as a player would: through the example's levels and commands.
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,5 +22,20 @@ public static class Play {
 
 	public static T Get<T>(string name) {
 		return GameObject.Find(name).GetComponent<T>();
+	}
+
+	// From the menu through the level select and the loading screen into game level 1, 2 or 3.
+	public static gGameManager ToGame(int level = 1) {
+		Start(level > 1 ? "lvl" + level + "=1" : "");
+		Run("press Manager LoadMenu", "frames 30", "set Scrollbar " + (level - 1) / 2f, "frames 20", "press Manager LoadLevelFromMenu", "frames 70");
+		return gGameManager.Instance;
+	}
+
+	public static GameObject[] All(string name) {
+		return Engine.Objects.Where(go => go.name == name).ToArray();
+	}
+
+	public static void Until(Func<bool> done) {
+		for (int i = 0; i < 3000 && !done(); i++) Engine.Frame();
 	}
 }
