@@ -81,7 +81,7 @@ public static class Host {
 		float x = Screen.width / 2, y = Screen.height / 2, delta = distance / 10;
 		Input.mousePosition = new Vector3(x, y, 0);
 		for (int i = 1; i <= 5; i++) {
-			float half = 100 + delta * i;
+			float half = 300 + delta * i;
 			Input.touches = new[] {
 				new Touch { position = new Vector2(x - half, y), deltaPosition = new Vector2(-delta, 0) },
 				new Touch { position = new Vector2(x + half, y), deltaPosition = new Vector2(delta, 0) } };
@@ -101,7 +101,7 @@ public static class Host {
 		}
 		foreach (Component component in Find(name).GetComponents<Component>()) {
 			text.Append(component.GetType().Name + "\n");
-			foreach (MemberInfo member in component.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance)) {
+			foreach (MemberInfo member in component.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance).Where(m => m.DeclaringType.IsSubclassOf(typeof(Component)))) {
 				if (member is FieldInfo field) text.Append("  " + member.Name + " = " + Format(field.GetValue(component)) + "\n");
 				if (member is PropertyInfo property) text.Append("  " + member.Name + " = " + Format(property.GetValue(component)) + "\n");
 			}

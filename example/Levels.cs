@@ -116,7 +116,7 @@ public static class Levels {
 		Add<GFADS>("myADS");
 		Add<AudioSource>("sndLOSE").enabled = false;
 		Add<AudioSource>("sndWON").enabled = false;
-		game.startMoney = 200;
+		game.startMoney = 300;
 		game.playerHealth = 10;
 		game.count = 3;
 		game.delay = 15;
@@ -162,6 +162,12 @@ public static class Levels {
 		explosion.AddComponent<FadeDestroy>().time = 1.5f;
 		game.bot = new GameObject[7];
 		for (int i = 0; i < 7; i++) game.bot[i] = Bot(prefabs, i, new[] { "Unit", "Air", "Tex" }[i % 3], explosion);
+		GameObject rocket = Make("rocket", prefabs);
+		rocket.AddComponent<gBullet>().explosion = explosion;
+		var fuse = rocket.AddComponent<SphereCollider>();
+		fuse.isTrigger = true;
+		game.turrel = new GameObject[4];
+		for (int i = 0; i < 4; i++) game.turrel[i] = Turrel(prefabs, i, game.turrelCost[i], rocket);
 		int[][] waves = { new[] { 2, 0, 0, 0, 0, 0, 0 }, new[] { 1, 2, 0, 0, 0, 0, 0 }, new[] { 0, 0, 2, 1, 1, 0, 0 },
 			new[] { 0, 0, 0, 2, 0, 2, 0 }, new[] { 0, 0, 1, 0, 2, 0, 2 } };
 		game.waves = new gGameManager.Wave[waves.Length];
@@ -203,5 +209,35 @@ public static class Levels {
 			bot.death_MODEL.AddComponent<FadeDestroy>().time = 3;
 		}
 		return go;
+	}
+
+	// Types 0 and 1 shoot, 2 freezes for force seconds, 3 fires rockets; forces by Unit, Air and Tex.
+	static GameObject Turrel(GameObject prefabs, int type, int price, GameObject rocket) {
+		int[][] forces = { new[] { 8, 4, 4 }, new[] { 4, 10, 6 }, new[] { 10, 10, 10 }, new[] { 25, 20, 40 } };
+		GameObject root = Make("turrel" + type, prefabs);
+		var turrel = root.AddComponent<gTurrel>();
+		turrel.turrelType = type;
+		turrel.cost = new[] { price, price + 20, price + 40, price + 60 };
+		turrel.forceUnit = forces[type][0];
+		turrel.forceAir = forces[type][1];
+		turrel.forceTex = forces[type][2];
+		turrel.shootDelay = new[] { 0.25f, 0.4f, 1, 1.5f }[type];
+		turrel.speed = 1;
+		var range = root.AddComponent<SphereCollider>();
+		range.radius = 12;
+		range.isTrigger = true;
+		turrel.center = turrel.head = Make("center", root, 0, 1, 0).transform;
+		turrel.pointC = Make("pointC", root, 0, 1, 0).transform;
+		turrel.bulletFrom = Make("bulletFrom", turrel.center.gameObject, 0, 0.5f, 1).transform;
+		GameObject body = Make("body", root, 0, 1.5f, 0);
+		body.tag = "Player";
+		body.layer = 8;
+		body.AddComponent<SphereCollider>().radius = 1.5f;
+		turrel.anim = root.AddComponent<Animator>();
+		turrel.particle1 = root.AddComponent<ParticleSystem>();
+		turrel.particle2 = root.AddComponent<ParticleSystem>();
+		turrel.audio = root.AddComponent<AudioSource>();
+		turrel.bulletRocket = rocket;
+		return root;
 	}
 }

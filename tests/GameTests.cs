@@ -129,7 +129,7 @@ public class GameTests {
 		Assert.Equal(0, Time.timeScale);
 		Play.Run("press GameManager ChangeTime", "press myADS ShowRewAd");
 		Assert.Equal(0, Time.timeScale);
-		Assert.Equal(230, game.playerMoney);
+		Assert.Equal(330, game.playerMoney);
 	}
 
 	[Fact]
@@ -140,7 +140,7 @@ public class GameTests {
 		Play.Run("press GameManager RestartLevel", "frames 1");
 		Assert.Equal("game", Engine.LevelName);
 		Assert.NotSame(game, gGameManager.Instance);
-		Assert.Equal((10, 200, 2), (gGameManager.Instance.playerHealth, gGameManager.Instance.playerMoney, gGameManager.Instance.waves[0].bots[0]));
+		Assert.Equal((10, 300, 2), (gGameManager.Instance.playerHealth, gGameManager.Instance.playerMoney, gGameManager.Instance.waves[0].bots[0]));
 		Play.Run("press GameManager LoadMenu", "frames 1");
 		Assert.Equal("menu", Engine.LevelName);
 	}
