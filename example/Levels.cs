@@ -164,8 +164,7 @@ public static class Levels {
 		for (int i = 0; i < 7; i++) game.bot[i] = Bot(prefabs, i, new[] { "Unit", "Air", "Tex" }[i % 3], explosion);
 		GameObject rocket = Make("rocket", prefabs);
 		rocket.AddComponent<gBullet>().explosion = explosion;
-		var fuse = rocket.AddComponent<SphereCollider>();
-		fuse.isTrigger = true;
+		rocket.AddComponent<SphereCollider>().isTrigger = true;
 		game.turrel = new GameObject[4];
 		for (int i = 0; i < 4; i++) game.turrel[i] = Turrel(prefabs, i, game.turrelCost[i], rocket);
 		int[][] waves = { new[] { 2, 0, 0, 0, 0, 0, 0 }, new[] { 1, 2, 0, 0, 0, 0, 0 }, new[] { 0, 0, 2, 1, 1, 0, 0 },

@@ -20,15 +20,18 @@ namespace UnityEngine {
 		public override bool Equals(object other) { return ReferenceEquals(this, other); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
+		static GameObject Owner(Object obj) {
+			return obj as GameObject ?? ((Component)obj).gameObject;
+		}
+
 		public static Object Instantiate(Object original) {
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
-			return Instantiate(original, source.transform.position, source.transform.rotation);
+			return Instantiate(original, Owner(original).transform.position, Owner(original).transform.rotation);
 		}
 
 		// Copies the object with its children and components; fields that point into the copied
 		// hierarchy point at the copies, and arrays are copied.
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			GameObject source = original as GameObject ?? ((Component)original).gameObject;
+			GameObject source = Owner(original);
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = Copy(source, null, map);
 			copy.name = source.name + "(Clone)";
@@ -76,7 +79,7 @@ namespace UnityEngine {
 		}
 
 		public static void DontDestroyOnLoad(Object target) {
-			(target as GameObject ?? ((Component)target).gameObject).kept = true;
+			Owner(target).kept = true;
 		}
 	}
 
