@@ -64,6 +64,11 @@ namespace UnityEngine.SceneManagement {
 				if (go.transform.parent == null) Wake(go);
 		}
 
+		// The components of type T on active objects.
+		internal static IEnumerable<T> Active<T>() {
+			return objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>());
+		}
+
 		internal static object Call(object target, string name, object value = null) {
 			var key = (target.GetType(), name);
 			if (!methods.TryGetValue(key, out MethodInfo method))
@@ -112,7 +117,7 @@ namespace UnityEngine.SceneManagement {
 			Time.frameCount++;
 			Time.deltaTime = Time.timeScale / 30f;
 			Input.NextFrame();
-			var scripts = objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<MonoBehaviour>()).Where(script => script.awoken).ToList();
+			var scripts = Active<MonoBehaviour>().Where(script => script.awoken).ToList();
 			foreach (MonoBehaviour script in scripts)
 				if (!script.started && Alive(script)) {
 					script.started = true;
@@ -126,10 +131,9 @@ namespace UnityEngine.SceneManagement {
 			foreach (MonoBehaviour script in scripts)
 				if (Alive(script)) Call(script, "Update");
 			foreach (Routine step in routines.ToArray()) {
-				if (step.owner.destroyed || step.frame == Time.frameCount) continue;
-				if ((step.wait -= Time.deltaTime) <= 0 && !Advance(step)) routines.Remove(step);
+				if (step.frame == Time.frameCount) continue;
+				if (step.owner.destroyed || (step.wait -= Time.deltaTime) <= 0 && !Advance(step)) routines.Remove(step);
 			}
-			routines.RemoveAll(step => step.owner.destroyed);
 			foreach (Routine step in invokes.ToArray())
 				if (step.frame != Time.frameCount && (step.wait -= Time.deltaTime) <= 0) {
 					invokes.Remove(step);

@@ -75,7 +75,7 @@ namespace UnityEngine {
 		internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		static List<Collider> Colliders() {
-			return Engine.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+			return Engine.Active<Collider>().Where(c => c.enabled).ToList();
 		}
 
 		// The nearest enabled collider in the layer mask within the distance, triggers too.
