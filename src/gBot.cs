@@ -63,7 +63,8 @@ public class gBot : MonoBehaviour {
 		}
 	}
 	public void Damage(int dHealth){
-		if (isPlay) {
+		// At 0 health Death has begun; a shell in the same step as the killing one must not start it again.
+		if (isPlay && health > 0) {
 			health -= dHealth;
 			if (health <= 0) {
 				health = 0;

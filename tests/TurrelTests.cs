@@ -87,6 +87,22 @@ public class TurrelTests {
 	}
 
 	[Fact]
+	public void TwoRocketsReachingABotInOneStepPayForItOnce() {
+		gGameManager game = Play.ToGame();
+		Play.Run("press GameManager AddTurrelMode 3", "tap cell2");
+		gBot bot = First("bot0(Clone)");
+		Play.Until(() => Play.All("rocket(Clone)").Length > 0);
+		GameObject rocket = Play.All("rocket(Clone)")[0];
+		rocket.transform.position = bot.transform.position;
+		Object.Instantiate(rocket);
+		gBot[] alive = GameObject.FindGameObjectsWithTag("Enemy").Select(go => go.GetComponent<gBot>()).Where(b => b.health > 0).ToArray();
+		int money = game.playerMoney;
+		Play.Run("frames 2");
+		Assert.Equal(0, bot.health);
+		Assert.Equal(money + alive.Where(b => b.health == 0).Sum(b => b.money), game.playerMoney);
+	}
+
+	[Fact]
 	public void KilledBotsPayAndLeaveExplosionsAndCorpsesThatFade() {
 		gGameManager game = Play.ToGame();
 		Play.Run("press GameManager AddTurrelMode 0", "tap cell2", "press GameManager AddTurrelMode 1", "tap cell3");
