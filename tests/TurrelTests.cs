@@ -5,6 +5,10 @@ using UnityEngine.UI;
 using Xunit;
 
 public class TurrelTests {
+	static IEnumerable<gBot> Bots() {
+		return GameObject.FindGameObjectsWithTag("Enemy").Select(go => go.GetComponent<gBot>());
+	}
+
 	static gBot First(string name) {
 		Play.Until(() => Play.All(name).Length > 0);
 		return Play.All(name)[0].GetComponent<gBot>();
@@ -42,7 +46,7 @@ public class TurrelTests {
 		var health = new Dictionary<gBot, int>();
 		var hits = new HashSet<(string, int)>();
 		Play.Until(() => {
-			foreach (gBot bot in GameObject.FindGameObjectsWithTag("Enemy").Select(go => go.GetComponent<gBot>())) {
+			foreach (gBot bot in Bots()) {
 				if (health.TryGetValue(bot, out int before) && bot.health < before && bot.health > 0) hits.Add((bot.botType, before - bot.health));
 				health[bot] = bot.health;
 			}
@@ -95,7 +99,7 @@ public class TurrelTests {
 		GameObject rocket = Play.All("rocket(Clone)")[0];
 		rocket.transform.position = bot.transform.position;
 		Object.Instantiate(rocket);
-		gBot[] alive = GameObject.FindGameObjectsWithTag("Enemy").Select(go => go.GetComponent<gBot>()).Where(b => b.health > 0).ToArray();
+		gBot[] alive = Bots().Where(b => b.health > 0).ToArray();
 		int money = game.playerMoney;
 		Play.Run("frames 2");
 		Assert.Equal(0, bot.health);
