@@ -3,10 +3,6 @@ using UnityEngine.Advertisements;
 
 public class GFADS : MonoBehaviour {
 
-	public GFADS () 
-	{
-	}
-
 	public void ShowAd(){
 		// The game is paused only when an ad is ready to show.
 		if (Advertisement.IsReady ("defaultZone")) {

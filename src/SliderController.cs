@@ -24,7 +24,7 @@ public class SliderController : MonoBehaviour {
 			// Rounds to the nearest step. For example, value 0.62 with 4 steps gives step 2, and
 			// the handle eases toward 0.5.
 			currStep = Mathf.Round(scroll.value * steps);
-			scroll.value = Mathf.Lerp (scroll.value, currStep / (float)steps, 0.1f);
+			scroll.value = Mathf.Lerp (scroll.value, currStep / steps, 0.1f);
 			
 			currentLevelId = (int)currStep;
 			manager.CURRENT_LEVEL = currentLevelId;

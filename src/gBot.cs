@@ -87,7 +87,7 @@ public class gBot : MonoBehaviour {
 		if(death_MODEL!=null) {
 			// The corpse is placed at ground level with baseOffset removed, and its yaw is
 			// jittered by about 50 degrees.
-			GameObject go1 = (GameObject)Instantiate(death_MODEL,transform.position-new Vector3(0,agent.baseOffset,0),Quaternion.Euler(0,transform.rotation.eulerAngles.y+Random.Range(-50,50),0));
+			Instantiate(death_MODEL,transform.position-new Vector3(0,agent.baseOffset,0),Quaternion.Euler(0,transform.rotation.eulerAngles.y+Random.Range(-50,50),0));
 			Destroy(gameObject);
 		}else if(botType=="Unit"){
 			// A unit plays one of two death animations and its sound, and is removed after 2

@@ -11,10 +11,9 @@ public class gBullet : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(target!=null){
-			Vector3 targetPos = target.position;
 			// Homing turns only part of the way each frame (speedR times deltaTime), while the
 			// shell always flies forward at speed.
-			Quaternion q = Quaternion.LookRotation(targetPos - transform.position,transform.up);  
+			Quaternion q = Quaternion.LookRotation(target.position - transform.position,transform.up);  
 			transform.rotation = Quaternion.Slerp(transform.rotation, q, Time.deltaTime * speedR);
 		}
 		transform.position += transform.forward * Time.deltaTime*speed;

@@ -20,8 +20,7 @@ public class gCanva : MonoBehaviour {
 	public void SetHealth(int health,int maxHealth){
 		// After a hit the bar stays fully visible for 3 seconds, then fades out over 1 second.
 		alpha = 4;
-		float amount = (float)health / (float)maxHealth;
-		img.fillAmount = amount;
+		img.fillAmount = (float)health / maxHealth;
 	}
 	void SetAlpha(){
 		if (alpha > 0) {

@@ -404,7 +404,7 @@ public class gGameManager : MonoBehaviour {
 					DeactivateRespawnIcons();
                     playerMoney -= turrelCost[addTurrelId];
 					GUI_UpdateMoney();
-					GameObject go = (GameObject) Instantiate(turrel[addTurrelId],hit.transform.position,Quaternion.Euler(0.0f,0.0f,0.0f));
+					Instantiate(turrel[addTurrelId],hit.transform.position,Quaternion.Euler(0.0f,0.0f,0.0f));
 
 				}
 			}
@@ -466,7 +466,7 @@ public class gGameManager : MonoBehaviour {
 	}
 
 	private void AddBot() {
-		GameObject g = (GameObject)Instantiate(bot[UnityEngine.Random.Range(0,bot.Length)],firstPoint.position,firstPoint.rotation);	
+		GameObject g = (GameObject)Instantiate(bot[Random.Range(0,bot.Length)],firstPoint.position,firstPoint.rotation);	
 		g.GetComponent<gBot>().target = firstPoint.GetComponent<gWayPoint>().nextPoint;
 	}
 

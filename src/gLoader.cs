@@ -39,6 +39,6 @@ public class gLoader : MonoBehaviour {
 	void FixedUpdate () {
 		slider.value = currentProgress;
 		// For example, progress 0.9 shows 90%.
-		text.text =("Loading, please wait...")+((int)(currentProgress*100)).ToString()+"%";
+		text.text ="Loading, please wait..."+((int)(currentProgress*100)).ToString()+"%";
 	}
 }

@@ -20,7 +20,7 @@ public class gManager : MonoBehaviour
     }
     public int CURRENT_LEVEL;
     private static gManager _instance;    
-    public gManager.PlayerInfo playerInfo;
+    public PlayerInfo playerInfo;
 
     public Image imgFader;
 

@@ -72,10 +72,8 @@ public class gTurrel : MonoBehaviour {
 
     private void CheckEnemy() {
 		if(bot != null) {
-			Vector3 p = bot.transform.position;
-			pointC.LookAt(p);
-			Quaternion r = pointC.rotation;
-            center.rotation = Quaternion.Euler(0, r.eulerAngles.y, 0);
+			pointC.LookAt(bot.transform.position);
+            center.rotation = Quaternion.Euler(0, pointC.rotation.eulerAngles.y, 0);
             
             Shoot();
 		}
