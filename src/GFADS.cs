@@ -14,14 +14,14 @@ public class GFADS : MonoBehaviour {
 	public void ShowRewAd(){
 		Debug.Log("sssssss");
 		ShowOptions options = new ShowOptions();
-		options.resultCallback = AdCallbackhanler;
+		options.resultCallback = AdCallbackHandler;
 		if (Advertisement.IsReady ("rewardedVideoZone")) {
 			gGameManager.Instance.SetPause ();
 			Advertisement.Show ("rewardedVideoZone", options);
 			}
 		}
 
-	void AdCallbackhanler (ShowResult result){
+	void AdCallbackHandler (ShowResult result){
 		switch (result){
 		case ShowResult.Finished:
 			Debug.Log("Ad Finished. Rewarding player...");

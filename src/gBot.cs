@@ -92,8 +92,8 @@ public class gBot : MonoBehaviour {
 		}else if(botType=="Unit"){
 			// A unit plays one of two death animations and its sound, and is removed after 2
 			// seconds.
-			int maybe = Random.Range(0,2);
-			if(maybe==0){
+			int deathAnim = Random.Range(0,2);
+			if(deathAnim==0){
 				anim.Play("Death_01");
 				
 			}else{

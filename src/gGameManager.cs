@@ -254,14 +254,14 @@ public class gGameManager : MonoBehaviour {
                     }
                 }
 
-                bool t = false;
-                foreach (int q in waves[currentWave].bots)
+                bool botsLeft = false;
+                foreach (int botCount in waves[currentWave].bots)
                 {
-                    if (q > 0)
-                        t = true;
+                    if (botCount > 0)
+                        botsLeft = true;
                 }
 
-                if (!t)
+                if (!botsLeft)
                 {
                     waves[currentWave].isActive = false;
                     waves[currentWave].isFinished = true;
@@ -316,25 +316,25 @@ public class gGameManager : MonoBehaviour {
 	}
 
 	public GameObject FindNearCell(Vector3 pos,float rad) {
-		GameObject goo = null;
-		GameObject[] go = GameObject.FindGameObjectsWithTag("Respawn");
-		foreach (var item in go) {
+		GameObject near = null;
+		GameObject[] cells = GameObject.FindGameObjectsWithTag("Respawn");
+		foreach (var item in cells) {
 			if(Vector3.Distance(pos,item.transform.position) < rad) {
-				goo = item;
+				near = item;
 			}
 		}
-		return goo;
+		return near;
 	}
 
   public GameObject FindNearTurrel(Vector3 pos,float rad) {
-		GameObject goo = null;
-		GameObject[] go = GameObject.FindGameObjectsWithTag("Player");
-		foreach (var item in go) {
+		GameObject near = null;
+		GameObject[] turrels = GameObject.FindGameObjectsWithTag("Player");
+		foreach (var item in turrels) {
 			if(Vector3.Distance(pos,item.transform.position) < rad) {
-				goo = item;
+				near = item;
 			}
 		}
-		return goo;
+		return near;
 	}
 
 	public void Unselect() {
@@ -413,14 +413,14 @@ public class gGameManager : MonoBehaviour {
 	}
 
 	private void ActivateRespawnIcons() {
-		var go = GameObject.FindGameObjectsWithTag("Respawn");
-		foreach (var item in go) {
+		var cells = GameObject.FindGameObjectsWithTag("Respawn");
+		foreach (var item in cells) {
 			if(FindNearTurrel(item.transform.position,5) != null) {continue;}
-			var q = item.GetComponent<gCell>();
-			if (!q.l_y.activeInHierarchy)
+			var cell = item.GetComponent<gCell>();
+			if (!cell.l_y.activeInHierarchy)
             {
-                q.SetActiveY(true);
-                q.SetY(true);
+                cell.SetActiveY(true);
+                cell.SetY(true);
 
             }
 		}
@@ -428,29 +428,29 @@ public class gGameManager : MonoBehaviour {
 
     private void DeactivateRespawnIcons()
     {
-        var go = GameObject.FindGameObjectsWithTag("Respawn");
-        foreach (var item in go)
+        var cells = GameObject.FindGameObjectsWithTag("Respawn");
+        foreach (var item in cells)
         {
-            var q = item.GetComponent<gCell>();
-            q.SetActiveY(false);
-            q.SetY(false);
+            var cell = item.GetComponent<gCell>();
+            cell.SetActiveY(false);
+            cell.SetY(false);
         }
     }
 
     private void ActivateSelectedIcons(GameObject goCell) {
 		DeactivateSelectedIcons();
 		DeactivateRespawnIcons();
-        gCell q = goCell.GetComponent<gCell>();
-        q.SetActiveR(true);
-        q.SetR(true);
+        gCell cell = goCell.GetComponent<gCell>();
+        cell.SetActiveR(true);
+        cell.SetR(true);
     }
 
 	public void DeactivateSelectedIcons() {
-		var go = GameObject.FindGameObjectsWithTag("Respawn");
-		foreach (var item in go) {
-            var q = item.GetComponent<gCell>();
-            q.SetActiveR(false);
-            q.SetR(false);
+		var cells = GameObject.FindGameObjectsWithTag("Respawn");
+		foreach (var item in cells) {
+            var cell = item.GetComponent<gCell>();
+            cell.SetActiveR(false);
+            cell.SetR(false);
         }
 	}
 

@@ -117,7 +117,7 @@ public class gTurrel : MonoBehaviour {
 		}	
 	}
 
-    private void GetDamage(gBot _bot)
+    private void SetForce(gBot _bot)
     {
 
         if (_bot.botType == "Unit")
@@ -137,7 +137,7 @@ public class gTurrel : MonoBehaviour {
                 audio.Play();
 
                 gBot _bot = hit.transform.GetComponent<gBot>();
-                GetDamage(_bot);
+                SetForce(_bot);
                 _bot.Damage(force);
                 
                 if (_bot.health <= 0)
@@ -151,7 +151,7 @@ public class gTurrel : MonoBehaviour {
                 audio.Play();
 
                 gBot _bot = hit.transform.GetComponent<gBot>();
-                GetDamage(_bot);
+                SetForce(_bot);
                 _bot.Damage(force);
 				
 				if(_bot.health <= 0)
@@ -165,7 +165,7 @@ public class gTurrel : MonoBehaviour {
                 audio.Play();
 
                 gBot _bot = hit.transform.GetComponent<gBot>();
-                GetDamage(_bot);
+                SetForce(_bot);
                 _bot.freezy = force;
 				if(_bot.freezy > 0.5f || _bot.health <= 0)
 					bot = null;
@@ -181,7 +181,7 @@ public class gTurrel : MonoBehaviour {
                 GameObject bul = (GameObject)Instantiate(bulletRocket,bulletFrom.position,bulletFrom.rotation);
 				gBullet _bul = bul.GetComponent<gBullet>();
 				_bul.target = _bot.transform;
-                GetDamage(_bot);
+                SetForce(_bot);
                 _bul.damage = force;			
 				
 				if(_bot.health <= 0)
