@@ -46,8 +46,8 @@ public class gCamController : MonoBehaviour {
 		changeX = Mathf.Clamp(changeX,-rectX*kXn,rectX*kXn);
 	
 		// Zooming in stretches the z range, down by up to 25 and up by up to 5.
-		float clamper = Mathf.Clamp(transform.position.z, rectZdown-kXn*25, rectZup+kXn*5);
-		transform.position = new Vector3(changeX, rectY, clamper); 
+		float clampedZ = Mathf.Clamp(transform.position.z, rectZdown-kXn*25, rectZup+kXn*5);
+		transform.position = new Vector3(changeX, rectY, clampedZ); 
 	}
 	void PinchZoom(){
 		// Store both touches.

@@ -238,7 +238,7 @@ public class gGameManager : MonoBehaviour {
 
             if (waves[currentWave].isActive && !waves[currentWave].isFinished)
             {
-                for (int i = 0; i < 7; i++)
+                for (int i = 0; i < bot.Length; i++)
                 {
                     if (waves[currentWave].bots[i] > 0)
                     {
@@ -356,7 +356,7 @@ public class gGameManager : MonoBehaviour {
 
 	private void CheckUpgradeBtn(gTurrel tur) {
 		btnUpd.color = new Color(1,0,0);
-		if(tur != null && tur.lvl < 4 && Instance.playerMoney >= tur.cost[tur.lvl]) {
+		if(tur != null && tur.lvl < tur.cost.Length && Instance.playerMoney >= tur.cost[tur.lvl]) {
 			btnUpd.color = new Color(1,1,1);
 		}
 	}
