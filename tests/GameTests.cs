@@ -13,18 +13,16 @@ public class GameTests {
 		Play.Until(() => game._wtime > 1.5f);
 		Play.Run("frames 10");
 		Assert.Equal("wave 0/4  next wave 1s", Play.Get<Text>("Wave").text);
-		Play.Until(() => Play.All("bot0(Clone)").Length > 0);
+		gBot bot = Play.First("bot0(Clone)");
 		Assert.Equal("wave 0/4  next wave 0s", Play.Get<Text>("Wave").text);
-		GameObject bot = Play.All("bot0(Clone)")[0];
 		Assert.Equal(game.firstPoint.position, bot.transform.position);
-		Assert.Equal(20 - 2, bot.GetComponent<gBot>().health);
+		Assert.Equal(20 - 2, bot.health);
 	}
 
 	[Fact]
 	public void BotHealthRisesByWaveAndLevel() {
 		Play.ToGame(2);
-		Play.Until(() => Play.All("bot1(Clone)").Length > 0);
-		Assert.Equal(30 + (1 * 7 - 2) + (2 - 1) * 2, Play.All("bot1(Clone)")[0].GetComponent<gBot>().health);
+		Assert.Equal(30 + (1 * 7 - 2) + (2 - 1) * 2, Play.First("bot1(Clone)").health);
 	}
 
 	[Fact]

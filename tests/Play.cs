@@ -35,6 +35,12 @@ public static class Play {
 		return Engine.Objects.Where(go => go.name == name).ToArray();
 	}
 
+	// Waits for the first bot of that name on the field.
+	public static gBot First(string name) {
+		Until(() => All(name).Length > 0);
+		return All(name)[0].GetComponent<gBot>();
+	}
+
 	public static void Until(Func<bool> done) {
 		for (int i = 0; i < 3000 && !done(); i++) Engine.Frame();
 	}

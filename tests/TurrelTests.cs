@@ -9,11 +9,6 @@ public class TurrelTests {
 		return GameObject.FindGameObjectsWithTag("Enemy").Select(go => go.GetComponent<gBot>());
 	}
 
-	static gBot First(string name) {
-		Play.Until(() => Play.All(name).Length > 0);
-		return Play.All(name)[0].GetComponent<gBot>();
-	}
-
 	[Fact]
 	public void BuyingLightsTheFreeCellsAndTappingOnePlacesTheTurrel() {
 		Play.ToGame();
@@ -59,7 +54,7 @@ public class TurrelTests {
 	public void TheFreezerSlowsABotThatThenRecovers() {
 		Play.ToGame();
 		Play.Run("press GameManager AddTurrelMode 2", "tap cell2");
-		gBot bot = First("bot0(Clone)");
+		gBot bot = Play.First("bot0(Clone)");
 		Play.Run("frames 2");
 		float speed = bot.speed;
 		Play.Until(() => bot.freezy > 0);
@@ -75,7 +70,7 @@ public class TurrelTests {
 	public void RocketsHitTheirTargetOrExplodeAfterThreeSeconds() {
 		Play.ToGame();
 		Play.Run("press GameManager AddTurrelMode 3", "tap cell2");
-		gBot bot = First("bot0(Clone)");
+		gBot bot = Play.First("bot0(Clone)");
 		Play.Until(() => Play.All("rocket(Clone)").Length > 0);
 		Play.Until(() => Play.All("rocket(Clone)").Length == 0);
 		Assert.Equal(0, bot.health);
@@ -94,7 +89,7 @@ public class TurrelTests {
 	public void TwoRocketsReachingABotInOneStepPayForItOnce() {
 		gGameManager game = Play.ToGame();
 		Play.Run("press GameManager AddTurrelMode 3", "tap cell2");
-		gBot bot = First("bot0(Clone)");
+		gBot bot = Play.First("bot0(Clone)");
 		Play.Until(() => Play.All("rocket(Clone)").Length > 0);
 		GameObject rocket = Play.All("rocket(Clone)")[0];
 		rocket.transform.position = bot.transform.position;
@@ -110,7 +105,7 @@ public class TurrelTests {
 	public void KilledBotsPayAndLeaveExplosionsAndCorpsesThatFade() {
 		gGameManager game = Play.ToGame();
 		Play.Run("press GameManager AddTurrelMode 0", "tap cell2", "press GameManager AddTurrelMode 1", "tap cell3");
-		First("bot0(Clone)");
+		Play.First("bot0(Clone)");
 		Play.Until(() => Play.All("bot0(Clone)").Any(go => go.GetComponent<gBot>().health == 0));
 		gBot unit = Play.All("bot0(Clone)").Select(go => go.GetComponent<gBot>()).First(bot => bot.health == 0);
 		Assert.Equal(170 + 10, game.playerMoney);
@@ -119,7 +114,7 @@ public class TurrelTests {
 		GameObject explosion = Assert.Single(Play.All("explosion(Clone)"));
 		Play.Run("frames 60");
 		Assert.True(unit == null && explosion == null);
-		gBot air = First("bot1(Clone)");
+		gBot air = Play.First("bot1(Clone)");
 		Play.Until(() => air == null);
 		GameObject corpse = Assert.Single(Play.All("corpse1(Clone)"));
 		Play.Run("frames 100");
